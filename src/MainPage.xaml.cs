@@ -31,7 +31,7 @@ namespace MyAccounts
             try
             {
                 string[] sVersion = Assembly.GetExecutingAssembly().FullName.Split(',');
-                lblAppVersion.Text = "我的帐户版本是" + sVersion[1].Replace("Version=", "");
+                lblAppVersion.Text = "我的帐户版本是" + sVersion[1].Trim().Replace("Version=", "");
 
                 if (!MyAccounts.Loaded)
                 {

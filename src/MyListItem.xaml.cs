@@ -1,0 +1,21 @@
+using System.Windows.Controls;
+
+namespace MyAccounts
+{
+    // A row of the accounts list: the account's name on a background that the page highlights.
+    public partial class MyListItem : UserControl
+    {
+        public MyListItem()
+        {
+            InitializeComponent();
+        }
+
+        public Account ThisWine { get; private set; }
+
+        public void Update(Account account)
+        {
+            ThisWine = account;
+            lblAccountName.Text = account.AccountName;
+        }
+    }
+}
