@@ -407,6 +407,7 @@ namespace MyAccounts
                             WriteableBitmap myWriteableBitmap = new System.Windows.Media.Imaging.WriteableBitmap((BitmapSource)imgBeerPhoto.Source);
                             myWriteableBitmap.SaveJpeg(isoFileStream, myWriteableBitmap.PixelWidth, myWriteableBitmap.PixelHeight, 0, 100);
                             isoFileStream.Close();
+                            MyAccounts.SaveSettings();
                         }
                     }
 
