@@ -78,7 +78,7 @@ namespace MyAccounts
                 LoadBackground();
                 DataBind();
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { MessageBox.Show("对不起，无法加载设置.  " + ex.Message, "注意", MessageBoxButton.OK); }
         }
 
         void SetupTile()
@@ -145,7 +145,7 @@ namespace MyAccounts
                                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                                 if (storage.FileExists(TopWine.ImageName))
                                 {
-                                    IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopWine.ImageName, System.IO.FileMode.OpenOrCreate);
+                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopWine.ImageName, System.IO.FileMode.OpenOrCreate);
                                     StreamReader isoFileReader = new System.IO.StreamReader(isoFileStream);
                                     BitmapImage objBitImg = new BitmapImage();
                                     objBitImg.SetSource(isoFileReader.BaseStream);
@@ -179,7 +179,7 @@ namespace MyAccounts
                                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                                 if (storage.FileExists(TopWine.ImageName))
                                 {
-                                    IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopWine.ImageName, System.IO.FileMode.OpenOrCreate);
+                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopWine.ImageName, System.IO.FileMode.OpenOrCreate);
                                     StreamReader isoFileReader = new System.IO.StreamReader(isoFileStream);
                                     BitmapImage objBitImg = new BitmapImage();
                                     objBitImg.SetSource(isoFileReader.BaseStream);
@@ -270,13 +270,13 @@ namespace MyAccounts
 
                     try
                     {
-
+                        imgBeerPhoto.Source = null;
                         if (MyAccounts.AppSettings.SelectedWine.ImageName != string.Empty)
                         {
                             IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                             if (storage.FileExists(MyAccounts.AppSettings.SelectedWine.ImageName))
                             {
-                                IsolatedStorageFileStream isoFileStream = storage.OpenFile(MyAccounts.AppSettings.SelectedWine.ImageName, System.IO.FileMode.OpenOrCreate);
+                                using IsolatedStorageFileStream isoFileStream = storage.OpenFile(MyAccounts.AppSettings.SelectedWine.ImageName, System.IO.FileMode.OpenOrCreate);
                                 StreamReader isoFileReader = new System.IO.StreamReader(isoFileStream);
                                 BitmapImage imBitmap = new BitmapImage();
                                 imBitmap.SetSource(isoFileReader.BaseStream);
@@ -343,6 +343,7 @@ namespace MyAccounts
             }
             catch (Exception ex)
             {
+                MessageBox.Show("对不起，无法保存帐户.  " + ex.Message, "注意", MessageBoxButton.OK);
             }
         }
 
@@ -403,7 +404,7 @@ namespace MyAccounts
                         if (MyAccounts.AppSettings.SelectedWine.ImageName != String.Empty)
                         {
                             IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
-                            IsolatedStorageFileStream isoFileStream = storage.OpenFile(MyAccounts.AppSettings.SelectedWine.ImageName, System.IO.FileMode.OpenOrCreate);
+                            IsolatedStorageFileStream isoFileStream = storage.OpenFile(MyAccounts.AppSettings.SelectedWine.ImageName, System.IO.FileMode.Create);
                             WriteableBitmap myWriteableBitmap = new System.Windows.Media.Imaging.WriteableBitmap((BitmapSource)imgBeerPhoto.Source);
                             myWriteableBitmap.SaveJpeg(isoFileStream, myWriteableBitmap.PixelWidth, myWriteableBitmap.PixelHeight, 0, 100);
                             isoFileStream.Close();
@@ -415,6 +416,10 @@ namespace MyAccounts
 
                     LoadBackground();
                     UpdateBeerInfo();
+                    this.ctlBeer.Visibility = Visibility.Visible;
+                    this.ctlBeerPhoto.Visibility = Visibility.Visible;
+                    PanoramaControl.SetValue(Panorama.SelectedItemProperty, ctlBeerPhoto);
+                    PanoramaControl.Measure(new Size(0, 0));
                     PhotoChooserTask objMedia = (PhotoChooserTask)sender;
                     objMedia.Completed -= new EventHandler<PhotoResult>(pct_Completed);
                 }
