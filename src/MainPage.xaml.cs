@@ -127,25 +127,25 @@ namespace MyAccounts
                 {
                     if (MyAccounts.AppSettings.UseFavorite)
                     {
-                        Account TopWine = null;
+                        Account TopAccount = null;
                         int Raiting = 0;
-                        foreach (Account oWine in MyAccounts.AppSettings.Wines)
+                        foreach (Account oAccount in MyAccounts.AppSettings.Wines)
                         {
-                            if (oWine.Raiting > Raiting)
+                            if (oAccount.Raiting > Raiting)
                             {
-                                TopWine = oWine;
-                                Raiting = oWine.Raiting;
+                                TopAccount = oAccount;
+                                Raiting = oAccount.Raiting;
                             }
                         }
 
-                        if (TopWine != null)
+                        if (TopAccount != null)
                         {
-                            if (TopWine.ImageName != string.Empty)
+                            if (TopAccount.ImageName != string.Empty)
                             {
                                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
-                                if (storage.FileExists(TopWine.ImageName))
+                                if (storage.FileExists(TopAccount.ImageName))
                                 {
-                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopWine.ImageName, System.IO.FileMode.OpenOrCreate);
+                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopAccount.ImageName, System.IO.FileMode.OpenOrCreate);
                                     StreamReader isoFileReader = new System.IO.StreamReader(isoFileStream);
                                     BitmapImage objBitImg = new BitmapImage();
                                     objBitImg.SetSource(isoFileReader.BaseStream);
@@ -161,25 +161,25 @@ namespace MyAccounts
                     }
                     else
                     {
-                        List<Account> lstBeers = new List<Account>();
-                        foreach (Account oWine in MyAccounts.AppSettings.Wines)
+                        List<Account> lstAccounts = new List<Account>();
+                        foreach (Account oAccount in MyAccounts.AppSettings.Wines)
                         {
-                            if (oWine.ImageName != string.Empty)
+                            if (oAccount.ImageName != string.Empty)
                             {
-                                lstBeers.Add(oWine);
+                                lstAccounts.Add(oAccount);
                             }
                         }
 
-                        if (lstBeers.Count > 0)
+                        if (lstAccounts.Count > 0)
                         {
-                            Random rndBeer = new Random(DateTime.Now.Second);
-                            Account TopWine = lstBeers[rndBeer.Next(0, lstBeers.Count)];
-                            if (TopWine.ImageName != string.Empty)
+                            Random rndAccount = new Random(DateTime.Now.Second);
+                            Account TopAccount = lstAccounts[rndAccount.Next(0, lstAccounts.Count)];
+                            if (TopAccount.ImageName != string.Empty)
                             {
                                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
-                                if (storage.FileExists(TopWine.ImageName))
+                                if (storage.FileExists(TopAccount.ImageName))
                                 {
-                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopWine.ImageName, System.IO.FileMode.OpenOrCreate);
+                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopAccount.ImageName, System.IO.FileMode.OpenOrCreate);
                                     StreamReader isoFileReader = new System.IO.StreamReader(isoFileStream);
                                     BitmapImage objBitImg = new BitmapImage();
                                     objBitImg.SetSource(isoFileReader.BaseStream);
@@ -206,26 +206,26 @@ namespace MyAccounts
                 lstBeers.Items.Clear();
                 List<MyListItem> lstItems = new List<MyListItem>();
 
-                foreach (Account oWine in MyAccounts.AppSettings.Wines)
+                foreach (Account oAccount in MyAccounts.AppSettings.Wines)
                 {
                     MyListItem objItem = new MyListItem();
                     if (txtSearch.Text.Length <= 0)
                     {
-                        objItem.Update(oWine);
+                        objItem.Update(oAccount);
                         lstItems.Add(objItem);
                     }
                     else
                     {
                         
-                        if (oWine.AccountName.ToLower().Contains(txtSearch.Text.ToLower()) ||
-                            oWine.Notes.ToLower().Contains(txtSearch.Text.ToLower()) ||
-                            oWine.UserID.ToLower().Contains(txtSearch.Text.ToLower()) ||
-                            oWine.Password.ToLower().Contains(txtSearch.Text.ToLower()) ||
-                            oWine.AcountNumber.ToLower().Contains(txtSearch.Text.ToLower()) ||
-                            oWine.CompanyName.ToLower().Contains(txtSearch.Text.ToLower()) ||
-                            oWine.PhoneNumber.ToLower().Contains(txtSearch.Text.ToLower()))
+                        if (oAccount.AccountName.ToLower().Contains(txtSearch.Text.ToLower()) ||
+                            oAccount.Notes.ToLower().Contains(txtSearch.Text.ToLower()) ||
+                            oAccount.UserID.ToLower().Contains(txtSearch.Text.ToLower()) ||
+                            oAccount.Password.ToLower().Contains(txtSearch.Text.ToLower()) ||
+                            oAccount.AcountNumber.ToLower().Contains(txtSearch.Text.ToLower()) ||
+                            oAccount.CompanyName.ToLower().Contains(txtSearch.Text.ToLower()) ||
+                            oAccount.PhoneNumber.ToLower().Contains(txtSearch.Text.ToLower()))
                         {
-                            objItem.Update(oWine);
+                            objItem.Update(oAccount);
                             lstItems.Add(objItem);
                         }
                     }
@@ -235,7 +235,7 @@ namespace MyAccounts
 
                 if (lstItems.Count > 1)
                 {
-                    lstItems.Sort(delegate (MyListItem f1, MyListItem f2) { return f1.ThisWine.AccountName.CompareTo(f2.ThisWine.AccountName); });
+                    lstItems.Sort(delegate (MyListItem f1, MyListItem f2) { return f1.ThisAccount.AccountName.CompareTo(f2.ThisAccount.AccountName); });
                 }
 
                 lstBeers.ItemsSource = lstItems;
@@ -244,7 +244,7 @@ namespace MyAccounts
             }
             catch (Exception ex)    {                    ex.ToString();           }
         }
-        void UpdateBeerInfo()
+        void UpdateAccountInfo()
         {
             try
             {
@@ -366,7 +366,7 @@ namespace MyAccounts
                 }
                 MyAccounts.AppSettings.SelectedWine.ImageName = String.Empty;
                 imgBeerPhoto.Source = null;
-                UpdateBeerInfo();
+                UpdateAccountInfo();
             }
             catch (Exception ex) { }
         }
@@ -393,7 +393,7 @@ namespace MyAccounts
 
                     #endregion
 
-                    #region Save the image as a JPg for the current beer....
+                    #region Save the image as a JPg for the current account....
 
                     if (MyAccounts.AppSettings.SelectedWine != null)
                     {
@@ -415,7 +415,7 @@ namespace MyAccounts
                     #endregion
 
                     LoadBackground();
-                    UpdateBeerInfo();
+                    UpdateAccountInfo();
                     this.ctlBeer.Visibility = Visibility.Visible;
                     this.ctlBeerPhoto.Visibility = Visibility.Visible;
                     PanoramaControl.SetValue(Panorama.SelectedItemProperty, ctlBeerPhoto);
@@ -498,14 +498,14 @@ namespace MyAccounts
 
                 MyListItem oListItem = (MyListItem)lstBeers.SelectedItem;
                 oListItem.recBackGround.Fill = new SolidColorBrush(Colors.DarkGray);
-                MyAccounts.AppSettings.SelectedWine = oListItem.ThisWine;
+                MyAccounts.AppSettings.SelectedWine = oListItem.ThisAccount;
 
                 MyAccounts.SaveSettings();
 
                 this.ctlBeer.Visibility = Visibility.Visible;
                 this.ctlBeerPhoto.Visibility = Visibility.Visible;
 
-                UpdateBeerInfo();
+                UpdateAccountInfo();
 
                 PanoramaControl.SetValue(Panorama.SelectedItemProperty, ctlBeer);
                 PanoramaControl.Measure(new Size(0, 0));
@@ -656,7 +656,7 @@ namespace MyAccounts
                 MyAccounts.SaveSettings();
 
                 DataBind();
-                UpdateBeerInfo();
+                UpdateAccountInfo();
 
                 this.ctlBeer.Visibility = Visibility.Visible;
                 this.ctlBeerPhoto.Visibility = Visibility.Visible;
@@ -677,14 +677,14 @@ namespace MyAccounts
                 {
                     MyListItem oListItem = (MyListItem)item;
 
-                    objEmail.Body = objEmail.Body + "Name: " + oListItem.ThisWine.AccountName + Environment.NewLine;
-                    objEmail.Body = objEmail.Body + "Company Name: " + oListItem.ThisWine.CompanyName + Environment.NewLine;
-                    objEmail.Body = objEmail.Body + "Account Number: " + oListItem.ThisWine.AcountNumber + Environment.NewLine;
-                    objEmail.Body = objEmail.Body + "Phone #: " + oListItem.ThisWine.PhoneNumber + Environment.NewLine;
-                    objEmail.Body = objEmail.Body + "Website: " + oListItem.ThisWine.Website + Environment.NewLine;
-                    objEmail.Body = objEmail.Body + "User ID: " + oListItem.ThisWine.UserID + Environment.NewLine;
-                    objEmail.Body = objEmail.Body + "Password: " + oListItem.ThisWine.Password + Environment.NewLine;
-                    objEmail.Body = objEmail.Body + "Notes: " + oListItem.ThisWine.Notes + Environment.NewLine + Environment.NewLine;
+                    objEmail.Body = objEmail.Body + "Name: " + oListItem.ThisAccount.AccountName + Environment.NewLine;
+                    objEmail.Body = objEmail.Body + "Company Name: " + oListItem.ThisAccount.CompanyName + Environment.NewLine;
+                    objEmail.Body = objEmail.Body + "Account Number: " + oListItem.ThisAccount.AcountNumber + Environment.NewLine;
+                    objEmail.Body = objEmail.Body + "Phone #: " + oListItem.ThisAccount.PhoneNumber + Environment.NewLine;
+                    objEmail.Body = objEmail.Body + "Website: " + oListItem.ThisAccount.Website + Environment.NewLine;
+                    objEmail.Body = objEmail.Body + "User ID: " + oListItem.ThisAccount.UserID + Environment.NewLine;
+                    objEmail.Body = objEmail.Body + "Password: " + oListItem.ThisAccount.Password + Environment.NewLine;
+                    objEmail.Body = objEmail.Body + "Notes: " + oListItem.ThisAccount.Notes + Environment.NewLine + Environment.NewLine;
                 }
                 objEmail.Show();
 

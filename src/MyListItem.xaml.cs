@@ -10,11 +10,11 @@ namespace MyAccounts
             InitializeComponent();
         }
 
-        public Account ThisWine { get; private set; }
+        public Account ThisAccount { get; private set; }
 
         public void Update(Account account)
         {
-            ThisWine = account;
+            ThisAccount = account;
             lblAccountName.Text = account.AccountName;
         }
     }
