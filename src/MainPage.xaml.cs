@@ -145,16 +145,13 @@ namespace MyAccounts
                                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                                 if (storage.FileExists(TopAccount.ImageName))
                                 {
-                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopAccount.ImageName, System.IO.FileMode.OpenOrCreate);
-                                    StreamReader isoFileReader = new System.IO.StreamReader(isoFileStream);
+                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopAccount.ImageName, FileMode.OpenOrCreate);
                                     BitmapImage objBitImg = new BitmapImage();
-                                    objBitImg.SetSource(isoFileReader.BaseStream);
+                                    objBitImg.SetSource(isoFileStream);
 
                                     ImageBrush objBrush = new ImageBrush();
                                     objBrush.ImageSource = objBitImg;
                                     PanoramaControl.Background = objBrush;
-                                    isoFileReader.Close();
-                                    isoFileStream.Close();
                                 }
                             }
                         }
@@ -179,16 +176,13 @@ namespace MyAccounts
                                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                                 if (storage.FileExists(TopAccount.ImageName))
                                 {
-                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopAccount.ImageName, System.IO.FileMode.OpenOrCreate);
-                                    StreamReader isoFileReader = new System.IO.StreamReader(isoFileStream);
+                                    using IsolatedStorageFileStream isoFileStream = storage.OpenFile(TopAccount.ImageName, FileMode.OpenOrCreate);
                                     BitmapImage objBitImg = new BitmapImage();
-                                    objBitImg.SetSource(isoFileReader.BaseStream);
+                                    objBitImg.SetSource(isoFileStream);
 
                                     ImageBrush objBrush = new ImageBrush();
                                     objBrush.ImageSource = objBitImg;
                                     PanoramaControl.Background = objBrush;
-                                    isoFileReader.Close();
-                                    isoFileStream.Close();
                                 }
                             }
                         }
@@ -276,15 +270,11 @@ namespace MyAccounts
                             IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                             if (storage.FileExists(MyAccounts.AppSettings.SelectedWine.ImageName))
                             {
-                                using IsolatedStorageFileStream isoFileStream = storage.OpenFile(MyAccounts.AppSettings.SelectedWine.ImageName, System.IO.FileMode.OpenOrCreate);
-                                StreamReader isoFileReader = new System.IO.StreamReader(isoFileStream);
+                                using IsolatedStorageFileStream isoFileStream = storage.OpenFile(MyAccounts.AppSettings.SelectedWine.ImageName, FileMode.OpenOrCreate);
                                 BitmapImage imBitmap = new BitmapImage();
-                                imBitmap.SetSource(isoFileReader.BaseStream);
+                                imBitmap.SetSource(isoFileStream);
 
                                 imgBeerPhoto.Source = imBitmap;
-
-                                isoFileReader.Close();
-                                isoFileStream.Close();
                             }
                         }
                     }
@@ -404,8 +394,8 @@ namespace MyAccounts
                         if (MyAccounts.AppSettings.SelectedWine.ImageName != String.Empty)
                         {
                             IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
-                            IsolatedStorageFileStream isoFileStream = storage.OpenFile(MyAccounts.AppSettings.SelectedWine.ImageName, System.IO.FileMode.Create);
-                            WriteableBitmap myWriteableBitmap = new System.Windows.Media.Imaging.WriteableBitmap((BitmapSource)imgBeerPhoto.Source);
+                            IsolatedStorageFileStream isoFileStream = storage.OpenFile(MyAccounts.AppSettings.SelectedWine.ImageName, FileMode.Create);
+                            WriteableBitmap myWriteableBitmap = new WriteableBitmap((BitmapSource)imgBeerPhoto.Source);
                             myWriteableBitmap.SaveJpeg(isoFileStream, myWriteableBitmap.PixelWidth, myWriteableBitmap.PixelHeight, 0, 100);
                             isoFileStream.Close();
                             MyAccounts.SaveSettings();
@@ -426,8 +416,7 @@ namespace MyAccounts
             }
             catch (Exception ex)
             {
-                string sMessage = ex.ToString();
-                MessageBox.Show("对不起，无法从媒体库加载照片.  " + sMessage, "注意", MessageBoxButton.OK);
+                MessageBox.Show("对不起，无法从媒体库加载照片.  " + ex.ToString(), "注意", MessageBoxButton.OK);
             }
         }
 
@@ -673,10 +662,8 @@ namespace MyAccounts
                 EmailComposeTask objEmail = new EmailComposeTask();
                 objEmail.Subject = "My Accounts";
 
-                foreach (var item in lstBeers.Items)
+                foreach (MyListItem oListItem in lstBeers.Items)
                 {
-                    MyListItem oListItem = (MyListItem)item;
-
                     objEmail.Body = objEmail.Body + "Name: " + oListItem.ThisAccount.AccountName + Environment.NewLine;
                     objEmail.Body = objEmail.Body + "Company Name: " + oListItem.ThisAccount.CompanyName + Environment.NewLine;
                     objEmail.Body = objEmail.Body + "Account Number: " + oListItem.ThisAccount.AcountNumber + Environment.NewLine;
